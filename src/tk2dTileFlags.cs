@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Per-tile Flags
+/// </summary>
+[Flags]
+public enum tk2dTileFlags {
+	None = 0,
+	/// <summary>
+	/// Flags use bits 24 to 26, leaving the low 24 bits clear.
+	/// </summary>
+	FlipX = 0x01000000,
+	FlipY = 0x02000000,
+	Rot90 = 0x04000000
+}
