@@ -258,7 +258,7 @@ public class EnemyManager : MonoBehaviour {
 		Flip(transform.position.x < target.position.x?1:-1);
 	}
 
-	protected virtual void Move(float n, float speed=1){
+	protected virtual void Move(float n=0, float speed=1){
 		if(n == 0) {
 			speedVX =0;
 			chState(states.IDLE);

@@ -72,14 +72,30 @@ public class Lambo : EnemyManager
 		if (animationWait)
 			return;
 
-		// Random.Range(int,int) excludes the upper bound, so this yields only 1 or 2.
-		switch (Random.Range(1,3)) {
+		// Random.Range(int,int) excludes the upper bound, so this yields 1, 2 or 3. A skill still
+		// cooling down falls through to the basic attack.
+		switch (Random.Range(1,4)) {
 		case 1:
-			break;
+			if(skill1DelayTime > 0f){
+				break;
+			}
+			Skill1 ();
+			return;
 		case 2:
-			break;
+			if(skill2DelayTime > 0f){
+				break;
+			}
+			Skill2 ();
+			return;
 		case 3:
-			break;
+			if(skill3DelayTime > 0f){
+				break;
+			}
+			Skill3 ();
+			return;
+		}
+		if (!isAttackDelay()) {
+			Attack ();
 		}
 	}
 

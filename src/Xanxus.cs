@@ -110,14 +110,14 @@ public class Xanxus : EnemyManager
 	/// <summary>
 	/// Same walk or fly state either way. Only speedVX changes.
 	/// </summary>
-	protected override void Move (float n, float speed = 1)
+	protected override void Move (float n = 0, float speed = 1)
 	{
 		if (n == 0f) {
 			speedVX = 0f;			
-			chState ((isOnGround ? states.Walk : states.Fly));			
+			chState ((isOnGround ? states.RUN : states.JUMP));			
 		} else {
 			speedVX = speed * speedMultiple * n;
-			chState ((isOnGround ? states.Walk : states.Fly));			
+			chState ((isOnGround ? states.RUN : states.JUMP));			
 		}
 	}
 	
