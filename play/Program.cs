@@ -32,7 +32,7 @@ public static class Runner
 		for (int i = (int)Math.Round(seconds / Time.fixedDeltaTime); i > 0; i--) Engine.Step();
 	}
 
-	/// <summary>wait S, key K, hold K S, click NAME, seed N, show, # comment.</summary>
+	/// <summary>wait S, key K, hold K S, click NAME, seed N, show, # comment. A key is released for a frame after it is pressed.</summary>
 	public static void Command(string line)
 	{
 		line = line.Trim();
@@ -48,6 +48,7 @@ public static class Runner
 				Input.Hold(k);
 				Frames(w[0] == "key" ? Time.fixedDeltaTime : Seconds(w[2]));
 				Input.Release(k);
+				Engine.Step();
 				break;
 			case "click":
 				var item = Engine.Active.Where(o => o.name == w[1]).Select(o => o.GetComponent<tk2dUIItem>()).FirstOrDefault(i => i != null);

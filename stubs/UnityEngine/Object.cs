@@ -29,6 +29,8 @@ namespace UnityEngine
 
 	public sealed class GameObject : Object
 	{
+		static int count;
+		internal readonly int id = ++count;
 		internal readonly List<Component> components = new List<Component>();
 		internal bool visible;
 		public string tag = "Untagged";

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 	public class Collider2D : Component
 	{
-		static int count;
-		internal readonly int id = ++count;
 		public bool enabled = true;
 		public bool isTrigger;
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -98,15 +96,17 @@ namespace UnityEngine
 				foreach (var solid in body.gameObject.components.OfType<Collider2D>().Where(c => c.enabled && !c.isTrigger).ToArray())
 					foreach (var floor in floors) PushOut(body, solid, floor);
 			}
-			// Trigger messages for new overlaps of a trigger with a collider that has a body.
+			// Trigger messages for new overlaps of a trigger with a collider that has a body, once
+			// per pair of objects however many of their colliders meet.
 			var now = new HashSet<(int, int)>();
 			var enter = new List<(Collider2D, Collider2D)>();
 			foreach (var a in all.Where(c => c.rigidbody2D != null))
 				foreach (var b in all)
 				{
-					if (b.gameObject == a.gameObject || (b.rigidbody2D != null && b.id < a.id) || !(a.isTrigger || b.isTrigger)) continue;
+					int i = a.gameObject.id, j = b.gameObject.id;
+					if (i == j || (b.rigidbody2D != null && j < i) || !(a.isTrigger || b.isTrigger)) continue;
 					if (!Overlap(a.bounds, b.bounds)) continue;
-					var key = (System.Math.Min(a.id, b.id), System.Math.Max(a.id, b.id));
+					var key = (System.Math.Min(i, j), System.Math.Max(i, j));
 					if (now.Add(key) && !touching.Contains(key)) enter.Add(b.isTrigger ? (b, a) : (a, b));
 				}
 			touching = now;
