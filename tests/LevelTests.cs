@@ -90,6 +90,9 @@ public class LevelTests
 		Game.Run("wait 0.6");
 		Assert.Null(Game.Find("PlayerShot"));
 		Player.transform.localScale = new Vector3(-1, 1, 1);
+		Game.Run("wait 0.5", "key L", "wait 0.2");
+		shot = Game.Find("PlayerShot");
+		Assert.True(shot.transform.position.x < Player.transform.position.x - 50 && shot.GetComponent<Rigidbody2D>().velocity.x < 0);
 		var lambo = Game.Spawn(Level.lambo, Player.transform.position + new Vector3(-40, 0)).GetComponent<Lambo>();
 		Game.Run("wait 0.04", "key A");
 		Assert.True(Game.Get<float>(lambo, "hp") < 40);
