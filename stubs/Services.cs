@@ -5,8 +5,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public enum GADBannerSize { BANNER }
-public enum AndroidDialogResult { RATED, REMIND, DECLINED }
-public enum IOSDialogResult { RATED, REMIND, DECLINED }
+public enum AndroidDialogResult { }
+public enum IOSDialogResult { }
 
 public static class UM_AdManager
 {
@@ -36,7 +36,10 @@ public class UM_GameServiceManager
 
 public class AndroidRateUsPopUp
 {
+	/// <summary>Never raised: nobody answers the stand-in's dialog.</summary>
+#pragma warning disable CS0067
 	public event Action<AndroidDialogResult> ActionComplete;
+#pragma warning restore CS0067
 
 	public static AndroidRateUsPopUp Create(string title, string message, string url)
 	{
