@@ -87,7 +87,8 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			var all = Colliders();
-			var floors = all.Where(c => !c.isTrigger && c.rigidbody2D == null).ToArray();
+			var bodied = all.Where(c => c.rigidbody2D != null).ToHashSet();
+			var floors = all.Where(c => !c.isTrigger && !bodied.Contains(c)).ToArray();
 			foreach (var body in Engine.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToArray())
 			{
 				body.velocity += body.force / body.mass * Time.fixedDeltaTime + gravity * body.gravityScale * Time.fixedDeltaTime;
@@ -100,11 +101,11 @@ namespace UnityEngine
 			// per pair of objects however many of their colliders meet.
 			var now = new HashSet<(int, int)>();
 			var enter = new List<(Collider2D, Collider2D)>();
-			foreach (var a in all.Where(c => c.rigidbody2D != null))
+			foreach (var a in bodied)
 				foreach (var b in all)
 				{
 					int i = a.gameObject.id, j = b.gameObject.id;
-					if (i == j || (b.rigidbody2D != null && j < i) || !(a.isTrigger || b.isTrigger)) continue;
+					if (i == j || (bodied.Contains(b) && j < i) || !(a.isTrigger || b.isTrigger)) continue;
 					if (!Overlap(a.bounds, b.bounds)) continue;
 					var key = (System.Math.Min(i, j), System.Math.Max(i, j));
 					if (now.Add(key) && !touching.Contains(key)) enter.Add(b.isTrigger ? (b, a) : (a, b));
