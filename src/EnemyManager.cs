@@ -130,6 +130,7 @@ public class EnemyManager : MonoBehaviour {
 		nextAttackTime =0;
 		animationWait  =false;
 		isEscape       =false;
+		isKnockedBack  =false;
 
 		healthBar.gameObject.SetActive(false);
 		healthBar.setHp(1);

@@ -75,6 +75,18 @@ public class Lalmirch : EnemyManager
 		rigidbody2D.gravityScale = gravityScale;
 	}
 
+	/// <summary>
+	/// A Lalmirch recycled mid-slide gets back what the end of AttackMulti puts back.
+	/// </summary>
+	protected override void OnDisable(){
+		base.OnDisable ();
+		if(isSlide){
+			isSlide = false;
+			collider2D.isTrigger = false;
+			rigidbody2D.gravityScale = gravityScale;
+		}
+	}
+
 	void AttackEffect(){
 		Effect e = attackEffectPrefab.Spawn (LevelManager.Instance.fireParent,attackPoint.position,attackPoint.rotation);
 		e.setDirection (transform.localScale.x);

@@ -738,9 +738,9 @@ public class PlayerManager : MonoBehaviour {
 		} else if (obj.gameObject.tag == "Warp") {
             Warp();
 		} else if (obj.gameObject.tag == "NewHighPoint") {
-			// The popup shows only when the current distance beats the saved record. Otherwise the
-			// marker is left in place.
-			if (LevelManager.Instance.distance > Data.HiDistance) {
+			// The popup shows once the current distance reaches the saved record. A marker met at a
+			// smaller distance (in an earlier round) is left in place.
+			if (LevelManager.Instance.distance >= Data.HiDistance) {
 				LevelManager.Instance.ui.newHigh.showPopup();
 				obj.Recycle();
 			}

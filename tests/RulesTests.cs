@@ -80,7 +80,7 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void EnemyDamageDelayKnockbackSlowsHealthBarAndDeathExp()
+	public void EnemyDamageDelayKnockbackSlowsHealthBarDeathExpAndCleanRecycling()
 	{
 		Game.Level();
 		GameManager.Instance.showEnemyHealth = true;
@@ -113,6 +113,18 @@ public class RulesTests
 		Assert.Equal(10, Player.exp);
 		Assert.False(enemy.collider2D.enabled);
 		Assert.Null(Game.Find("HealthBar"));
+		// The killing hit knocked it back: spawned again from its pool, it moves.
+		Game.Run("wait 0.6");
+		Assert.Same(enemy, Game.Spawn(Level.lambo, new Vector3(600, 100)).GetComponent<EnemyManager>());
+		Game.Run("wait 1");
+		Assert.True(enemy.transform.position.x < 590);
+		// A Lalmirch killed mid-slide goes back to its pool not sliding.
+		var lalmirch = Game.Spawn(Level.lalmirch, new Vector3(300, 0)).GetComponent<Lalmirch>();
+		lalmirch.AttackCompleted();
+		Game.Run("wait 0.1");
+		lalmirch.Die();
+		Game.Run("wait 0.6");
+		Assert.Equal((false, false, false, 1f), (lalmirch.gameObject.activeSelf, lalmirch.isSlide, lalmirch.collider2D.isTrigger, lalmirch.rigidbody2D.gravityScale));
 	}
 
 	[Fact]
@@ -141,7 +153,7 @@ public class RulesTests
 	}
 
 	[Fact]
-	public void NewHighMarkerWrapsIntoTheRound()
+	public void NewHighMarkerWrapsIntoTheRoundAndShowsThePopupAtTheStoredBest()
 	{
 		Game.Level();
 		foreach (var (best, x) in new[] { (500, 50100f), (1000, 100100f), (1234, 23500f) })
@@ -149,5 +161,13 @@ public class RulesTests
 			Data.HiDistance = best;
 			Assert.Equal(x, Level.getNewHighPoint().x);
 		}
+		// Met at the stored best itself, the marker shows the popup and goes back to its pool.
+		Data.HiDistance = 30;
+		Player.transform.position = new Vector3(3070, 300);
+		var mark = Level.newhightPoint.Spawn(Level.transform, Level.getNewHighPoint(), Quaternion.identity);
+		Game.Run("wait 0.04");
+		Assert.Equal(30, Level.distance);
+		Assert.NotNull(Game.Find("NewHighPopup"));
+		Assert.False(mark.activeSelf);
 	}
 }
