@@ -159,9 +159,9 @@ public class Fire : MonoBehaviour {
 		damage = Mathf.RoundToInt(damage * damageMultiple);
 		damage = damage + bonusDamage;
 		
-		// The roll covers 0..100 inclusive. A shot already flagged critical always takes the
-		// multiplier, and the flag stays set for showExplosion.
-		if (Random.Range(0, 101) <= criticalRate ||
+		// The roll covers 0..99, so a rate of 0 never crits and 100 always does. A shot already
+		// flagged critical always takes the multiplier, and the flag stays set for showExplosion.
+		if (Random.Range(0, 100) < criticalRate ||
 			isCritical == true) {
 			damage = Mathf.RoundToInt(damage * criticalMultiple);
 			isCritical = true;

@@ -56,7 +56,7 @@ public class InputManager : MonoBehaviour {
 					PlayerManager.Instance.Jump();
 					// Hold time builds while jump is held and is reset on release, through JumpUp
 					// for touch or ResetTouch for keys.
-					PlayerManager.Instance.jumpPressTime +=Time.fixedDeltaTime;
+					PlayerManager.Instance.jumpPressTime +=Time.deltaTime;
 				} 
 
 				//Player attack

@@ -34,7 +34,7 @@ public class ItemShop : MonoBehaviour
         {
             return;
         }
-        if (itemData >= itemMaxAmount && multiItem)
+        if (itemData + itemAmount > itemMaxAmount && multiItem)
         {
             return;
         }

@@ -315,6 +315,7 @@ public class PlayerManager : MonoBehaviour {
 		timebarDuration = duration;
 		timebarDurationTime = duration;
 		isHyperMode = true;
+		CancelInvoke ("hyperModeDisble");
 		// Invoke calls by name, so renaming the disable methods silently stops the mode from
 		// ending.
 		Invoke ("hyperModeDisble", duration);
@@ -339,6 +340,7 @@ public class PlayerManager : MonoBehaviour {
 		moveMultiple = 1.5f;
 		isHyperMode = false;
 		isCrazyMode = true;
+		CancelInvoke ("hyperModeDisble");
 		Invoke ("crazyModeDisable", duration);
 	}
 
@@ -357,39 +359,46 @@ public class PlayerManager : MonoBehaviour {
 	public void bonusAtkEnable (float duration){
 		effectBonusAtk.SetActive(true);
 		attackBonus = 10;
+		CancelInvoke ("bonusAtkDisable");
 		Invoke ("bonusAtkDisable", duration);
 	}
 
 	public void bonusAtkDisable (){
 		effectBonusAtk.SetActive(false);
-		attackBonus = 0;
+		attackBonus = isCrazyMode ? 20 : 0;
 	}
 
 	public void bonusJumpEnable (float duration){
 		effectBonusJump.SetActive(true);
 		jumpMultiple = 1.4f;
+		CancelInvoke ("bonusJumpDisable");
 		Invoke ("bonusJumpDisable", duration);
 	}
 
 	public void bonusJumpDisable (){
 		effectBonusJump.SetActive(false);
-		jumpMultiple = 1;
+		jumpMultiple = isCrazyMode ? 1.2f : 1;
 	}
 
 	public void bonusSpeedEnable (float duration){
 		effectBonusSpeed.SetActive(true);
 		moveMultiple = 1.5f;
+		CancelInvoke ("bonusSpeedDisable");
 		Invoke ("bonusSpeedDisable", duration);
 	}
 
 	public void bonusSpeedDisable (){
-		effectBonusSpeed.SetActive(false);
-		moveMultiple = 1;
+		// Crazy mode shows the same effect at the same speed, and a dash keeps its speed until it ends.
+		effectBonusSpeed.SetActive(isCrazyMode);
+		if (!isDash) {
+			moveMultiple = isCrazyMode ? 1.5f : 1;
+		}
 	}
 
 	public void guardEnable (float duration){
 		effectGuard.SetActive(true);
 		isGuard = true;
+		CancelInvoke ("guardDisable");
 		Invoke ("guardDisable", duration);
 	}
 
@@ -562,7 +571,8 @@ public class PlayerManager : MonoBehaviour {
 	public void DashCompleted (tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip) {
 		isDash = false;
 		this.collider2D.isTrigger = false;
-		moveMultiple = 1;
+		// Crazy mode and the speed bonus both show effectBonusSpeed and both run at 1.5.
+		moveMultiple = effectBonusSpeed.activeSelf ? 1.5f : 1;
 		animationWait = false;
 		// This restores the gravity cached in Start. DashMode raises it to 25 and Fall sets it to
 		// 0.

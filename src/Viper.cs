@@ -99,7 +99,7 @@ public class Viper : EnemyManager
 	}
 
 	IEnumerator Skill1Multi(){
-		for(int i=1;i<Random.Range(3,6);i++) {
+		for(int i=1, n=Random.Range(3,6);i<n;i++) {
 			// Ice spawns at a fixed height of 300 ± up to 150. The x offset is from -400 to +350
 			// relative to the boss.
 			skill1Prefab.Spawn(LevelManager.Instance.fireParent, new Vector3(transform.position.x + Random.Range(-8,8)*50, 300 + Random.Range(-3,3)*50, transform.position.z), attackPoint.rotation).launch(transform.localScale.x,0);			
@@ -123,7 +123,7 @@ public class Viper : EnemyManager
 	}
 
 	IEnumerator Skill2Multi(){
-		for(int i=1;i<Random.Range(3,6);i++) {
+		for(int i=1, n=Random.Range(3,6);i<n;i++) {
 			// Illusions spawn 50–200 units ahead in the facing direction. The y offset is from
 			// -100 to +100.
 			skill2Prefab.Spawn(LevelManager.Instance.fireParent, new Vector3(transform.position.x + Random.Range(1,5)*50*transform.localScale.x, transform.position.y + Random.Range(-4,5)*25, transform.position.z), skill2Point.rotation).launch((float)transform.localScale.x,0);						

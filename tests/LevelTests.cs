@@ -103,7 +103,8 @@ public class LevelTests
 	{
 		Game.Level();
 		Player.sp = Player.MaxSp;
-		Game.Run("key Q", "wait 0.1");
+		Player.hyperModeEnable(0.5f);
+		Game.Run("key Q", "wait 0.6");
 		Assert.Equal((true, true, true), (Player.sp < 0.1f, Player.isCrazyMode, Game.Find("Timebar") != null));
 		Assert.Same(Player.animeCrazyMode, Get<tk2dSpriteAnimator>(Player, "animator").Library);
 		Player.crazyModeDisable();
@@ -129,6 +130,10 @@ public class LevelTests
 		Assert.NotNull(Game.Find("DashFire"));
 		Game.Run("wait 0.4");
 		Assert.Equal((false, 1f, false, 1f), (Player.isDash, Player.moveMultiple, Player.collider2D.isTrigger, Player.rigidbody2D.gravityScale));
+		Player.bonusSpeedEnable(5);
+		Player.Dash();
+		Game.Run("wait 0.6");
+		Assert.Equal(1.5f, Player.moveMultiple);
 	}
 
 	[Fact]
