@@ -277,7 +277,7 @@ public class LevelRun : LevelManager
     public Vector3 getNewHighPoint()
     {
         int hi = Data.HiDistance * 100;
-        if (hi > 100000)
+        if (hi > distanceMax)
         {
             // Example: best 1234 m gives hi 123400, wrapped to 23400, then +100 gives 23500.
             return new Vector3(hi - Mathf.FloorToInt(hi / distanceMax) * distanceMax + 100, 0, 0);

@@ -7,8 +7,8 @@ public class SavePanel : MonoBehaviour
 
     void Start()
     {
-        // The save version is a fixed literal; only the date comes from the save data.
-        saveVersionText.text = "Save Version : " + 1.1f + string.Empty;
+        // The save version is the current constant; only the date comes from the save data.
+        saveVersionText.text = "Save Version : " + Data.SaveDataVersion + string.Empty;
         saveDateText.text = Data.SaveDate + string.Empty;
     }
 }
