@@ -14,6 +14,6 @@ public class PlayerPanel : MonoBehaviour
         pointlText.text = Data.PlayerPoint + string.Empty;
         // Exp bar fill is exp over the level's requirement, level * levelExp; e.g. 50 / (2 * 100)
         // = 0.25.
-        expBar.setBar((float)Data.PlayerExp / (float)(Data.PlayerLevel * GameManager.Instance.levelExp));
+        expBar.setBar((float)Data.PlayerExp / (Data.PlayerLevel * GameManager.Instance.levelExp));
     }
 }

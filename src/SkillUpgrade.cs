@@ -52,7 +52,7 @@ public class SkillUpgrade : MonoBehaviour
         // Spacing is padded for two-digit values.
         detail2Text.text = (skillData * skillBonusLv + skillBonusDefault) > 9 ? "   sec" : "sec";
         skillText.text = skillData + " / " + skillMax;
-        skillBar.setBar((float)skillData / (float)skillMax);
+        skillBar.setBar((float)skillData / skillMax);
 
         if (skillData < skillMax)
         {

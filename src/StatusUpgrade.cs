@@ -41,7 +41,7 @@ public class StatusUpgrade : MonoBehaviour
         statusData = Data.PlayerStatus[statusId];
 
         statusText.text = statusData + " / " + statusMax;
-        statusBar.setBar((float)statusData / (float)statusMax);
+        statusBar.setBar((float)statusData / statusMax);
 
         // Clicks stay enabled only while a point can be spent and the cap is not reached.
         if (Data.PlayerPoint > 0 && statusData < statusMax)

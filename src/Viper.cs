@@ -126,7 +126,7 @@ public class Viper : EnemyManager
 		for(int i=1, n=Random.Range(3,6);i<n;i++) {
 			// Illusions spawn 50–200 units ahead in the facing direction. The y offset is from
 			// -100 to +100.
-			skill2Prefab.Spawn(LevelManager.Instance.fireParent, new Vector3(transform.position.x + Random.Range(1,5)*50*transform.localScale.x, transform.position.y + Random.Range(-4,5)*25, transform.position.z), skill2Point.rotation).launch((float)transform.localScale.x,0);						
+			skill2Prefab.Spawn(LevelManager.Instance.fireParent, new Vector3(transform.position.x + Random.Range(1,5)*50*transform.localScale.x, transform.position.y + Random.Range(-4,5)*25, transform.position.z), skill2Point.rotation).launch(transform.localScale.x,0);						
 			yield return new WaitForSeconds(0.1f);
 		}				
 		skill2DelayTime = skill2Delay;
