@@ -61,8 +61,7 @@ public class Colonello : EnemyManager
 	}
 
 	void AttackEffect(){
-		Effect e = attackEffectPrefab.Spawn (LevelManager.Instance.effectParent,attackPoint.position,attackPoint.rotation);
-		e.setDirection (transform.localScale.x);
+		attackEffectPrefab.Spawn (LevelManager.Instance.effectParent,attackPoint.position,attackPoint.rotation).setDirection (transform.localScale.x);
 	}
 
 	public override void DamageCompleted (tk2dSpriteAnimator sprite, tk2dSpriteAnimationClip clip)

@@ -369,8 +369,7 @@ public class EnemyManager : MonoBehaviour {
 	public virtual void AttackCompleted(){
 		// The projectile only spawns when the attack animation time has passed, not when Attack is
 		// called.
-		Fire fire =attackPrefab.Spawn(LevelManager.Instance.fireParent,attackPoint.position, attackPoint.rotation).GetComponent<Fire>();
-		fire.launch(transform.localScale.x);
+		attackPrefab.Spawn(LevelManager.Instance.fireParent,attackPoint.position, attackPoint.rotation).launch(transform.localScale.x);
 		attackDelayTime =attackDelay;
 	}
 

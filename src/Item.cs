@@ -42,7 +42,7 @@ public class Item : MonoBehaviour {
 	
 	protected virtual void playSound() {
 		// Spawned at the origin, since the sound position is not used here.
-		effectSound.Spawn(LevelManager.Instance.soundParent, default(Vector3), transform.rotation);
+		effectSound.Spawn(LevelManager.Instance.soundParent, new Vector3(), transform.rotation);
 	}
 	
 	protected virtual void showEffect() {

@@ -71,7 +71,7 @@ public class Lalmirch : EnemyManager
 
 		attackDelayTime = attackDelay;
 		isSlide = false;
-		collider2D.isTrigger = false;;
+		collider2D.isTrigger = false;
 		rigidbody2D.gravityScale = gravityScale;
 	}
 
@@ -88,7 +88,6 @@ public class Lalmirch : EnemyManager
 	}
 
 	void AttackEffect(){
-		Effect e = attackEffectPrefab.Spawn (LevelManager.Instance.fireParent,attackPoint.position,attackPoint.rotation);
-		e.setDirection (transform.localScale.x);
+		attackEffectPrefab.Spawn (LevelManager.Instance.fireParent,attackPoint.position,attackPoint.rotation).setDirection (transform.localScale.x);
 	}
 }

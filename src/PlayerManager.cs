@@ -473,8 +473,7 @@ public class PlayerManager : MonoBehaviour {
 		if (isEnemyTouch) {
 			// Jumping while touching an enemy fires a plain shot with no bonus or multiplier, then
 			// jumps as usual.
-			Fire f = attackPrefab.Spawn(LevelManager.Instance.fireParent, attackPoint.position, attackPoint.rotation);
-			f.launch (this.transform.localScale.x,0);
+			attackPrefab.Spawn(LevelManager.Instance.fireParent, attackPoint.position, attackPoint.rotation).launch (this.transform.localScale.x,0);
 			chState (states.ATK_AIR, true);
 			isEnemyTouch = false;
 		}
@@ -547,8 +546,7 @@ public class PlayerManager : MonoBehaviour {
 	}
 
 	public void AttackHyperMode () {
-		Fire f = attackPrefab.Spawn(LevelManager.Instance.fireParent, attackPoint.position, attackPoint.rotation);
-		f.launch (this.transform.localScale.x,0);
+		attackPrefab.Spawn(LevelManager.Instance.fireParent, attackPoint.position, attackPoint.rotation).launch (this.transform.localScale.x,0);
 	}
 
 	public void Dash() {
